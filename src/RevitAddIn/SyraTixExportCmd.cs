@@ -9,10 +9,10 @@ using Microsoft.Win32;
 namespace RevitAddIn
 {
     /// <summary>
-    /// The attribute declares ReadOnly, yet the body opens a Transaction that is always rolled back
+    /// Manual transaction mode, since the body opens a Transaction that is always rolled back
     /// after the export.
     /// </summary>
-    [Transaction(TransactionMode.ReadOnly), Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
     public class SyraTixExportCmd : IExternalCommand
     {        
         public const string ExportFileName = "exported_model.xml";
