@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
@@ -38,7 +39,8 @@ namespace RevitAddIn
                     return Result.Failed;
                 }
 
-                // Export to gbXML.
+                // Export to gbXML, into a folder that the first export of a project creates.
+                Directory.CreateDirectory(interchangeFolder);
                 bool bResult = false;
                 // The gbXML export runs inside a transaction that is rolled back, so any changes
                 // the export makes to the model are discarded.

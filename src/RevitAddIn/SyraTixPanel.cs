@@ -92,7 +92,10 @@ namespace RevitAddIn
             }
             // This returns null if the key exists without a "Path" value, so callers would build
             // paths starting with a bare backslash.
-            return (string)regKey.GetValue("Path");
+            using (regKey)
+            {
+                return (string)regKey.GetValue("Path");
+            }
         }
     }
 }

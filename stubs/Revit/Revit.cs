@@ -1,15 +1,15 @@
 // Stands in for Revit, the host program, and its API: only the types and members that the
 // add-in calls, and a Main that runs one of its commands on a document as Revit does.
 using System;
-using System.IO;
 using System.Reflection;
 using System.Xml.Linq;
+using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace Autodesk.Revit.Attributes
 {
-    public enum TransactionMode { Manual }
+    public enum TransactionMode { Manual, ReadOnly }
 
     public enum RegenerationOption { Manual }
 
@@ -17,7 +17,10 @@ namespace Autodesk.Revit.Attributes
     {
         public TransactionAttribute(TransactionMode mode)
         {
+            Mode = mode;
         }
+
+        public TransactionMode Mode { get; private set; }
     }
 
     public class RegenerationAttribute : Attribute
@@ -58,11 +61,15 @@ namespace Autodesk.Revit.DB
         public bool IsFamilyDocument { get; private set; }
 
         /// <summary>
-        /// Writes the model as a small gbXML document to folder + "\" + name.
+        /// True while a ReadOnly command runs: no transaction can start.
+        /// </summary>
+        public bool IsReadOnly { get; internal set; }
+
+        /// <summary>
+        /// Writes the model as a small gbXML document to folder + "\" + name; the folder must exist.
         /// </summary>
         public bool Export(string folder, string name, GBXMLExportOptions options)
         {
-            Directory.CreateDirectory(folder);
             XNamespace gbXml = "http://www.gbxml.org/schema";
             new XElement(gbXml + "gbXML", new XElement(gbXml + "Campus",
                 new XAttribute("id", ProjectInformation.UniqueId))).Save(folder + "\\" + name);
@@ -72,12 +79,19 @@ namespace Autodesk.Revit.DB
 
     public class Transaction : IDisposable
     {
+        private readonly Document document;
+
         public Transaction(Document document)
         {
+            this.document = document;
         }
 
         public TransactionStatus Start(string name)
         {
+            if (document.IsReadOnly)
+            {
+                throw new InvalidOperationException("The document is read-only: a ReadOnly command can't start a transaction.");
+            }
             return TransactionStatus.Started;
         }
 
@@ -183,10 +197,21 @@ namespace Autodesk.Revit.UI
             IExternalCommand command = (IExternalCommand)addIn.CreateInstance(args[1]);
             Document document = new Document(args[2], args.Length > 3 && args[3] == "family");
             string message = "";
-            Result result = command.Execute(new ExternalCommandData(new UIApplication(new UIDocument(document))),
-                ref message, new ElementSet());
+            Result result = Run(command, document, ref message);
             Console.WriteLine(result + " " + message);
             return result == Result.Succeeded ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Runs command on document in the transaction mode that the command's class declares.
+        /// </summary>
+        public static Result Run(IExternalCommand command, Document document, ref string message)
+        {
+            TransactionAttribute transaction = (TransactionAttribute)Attribute.GetCustomAttribute(command.GetType(),
+                typeof(TransactionAttribute));
+            document.IsReadOnly = transaction.Mode == TransactionMode.ReadOnly;
+            return command.Execute(new ExternalCommandData(new UIApplication(new UIDocument(document))),
+                ref message, new ElementSet());
         }
     }
 }

@@ -30,8 +30,7 @@ namespace RevitAddIn.Tests
         private static Result Open(Document document, out string message)
         {
             message = "";
-            return new SyraTixExportCmd().Execute(new ExternalCommandData(new UIApplication(new UIDocument(document))),
-                ref message, new ElementSet());
+            return Program.Run(new SyraTixExportCmd(), document, ref message);
         }
 
         [Fact]
