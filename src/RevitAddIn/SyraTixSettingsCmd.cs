@@ -10,10 +10,10 @@ namespace RevitAddIn
         /// <summary>
         /// Opens the settings form
         /// </summary>
-        public Autodesk.Revit.UI.Result Execute(ExternalCommandData commandData, ref string message,
+        public Result Execute(ExternalCommandData commandData, ref string message,
             ElementSet elements)
         {           
-            Autodesk.Revit.UI.Result result = Result.Failed;
+            Result result = Result.Failed;
 
             Document activeDoc = commandData.Application.ActiveUIDocument.Document;
             // The folder is keyed by the project information UniqueId, so the settings dialog and
@@ -27,10 +27,9 @@ namespace RevitAddIn
             // The advanced tab is hidden here, so this command only exposes the basic settings.
             view.AdvancedTabVisibility = System.Windows.Visibility.Collapsed;
             view.ShowDialog();
-            System.Nullable<bool> dialogResult = view.DialogResult;
             // Settings are saved only when the dialog closes with an explicit true result; cancel
             // or close leaves the folder untouched.
-            if (dialogResult.GetValueOrDefault() == true && dialogResult.HasValue)
+            if (view.DialogResult == true)
             {
                 view.Save(strInterFolder);
                 result = Result.Succeeded;
