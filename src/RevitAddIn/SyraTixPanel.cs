@@ -59,7 +59,6 @@ namespace RevitAddIn
                 {
                     throw new Exception("couldn't locate settings button image file '" + settingsButtonIcon + "'");
                 }
-                settingsButton.LargeImage = new BitmapImage(new Uri(settingsButtonIcon, UriKind.Absolute));
             }
             catch (Exception e)
             {
