@@ -62,14 +62,14 @@ namespace RevitAddIn
                     return Result.Failed;
                 }
 
-                string openSourceFile = SyraTixPanel.GetDBProgramFolder() + "\\SyraTix.exe";
+                string programFile = SyraTixPanel.GetDBProgramFolder() + "\\SyraTix.exe";
 
                 // The program receives the model id, not a file path, and finds the export from it
                 // under the same per-project folder.
                 string param = "<revit> " + uniqueModelId;
 
                 // run SyraTix
-                Process.Start(openSourceFile, param);
+                Process.Start(programFile, param);
             }
             catch (Exception e) {
                 // The full exception text, stack trace included, goes into Revit's failure
